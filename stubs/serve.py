@@ -21,5 +21,11 @@ with zipfile.ZipFile(os.path.join(root, "demo", "jre.zip"), "w") as jre:
     jre.writestr("jre/bin/", "")
     jre.write(java, "jre/bin/java.exe")
 
-handler = functools.partial(http.server.SimpleHTTPRequestHandler, directory=root)
+class Handler(http.server.SimpleHTTPRequestHandler):
+    def send_error(self, code, message=None, explain=None):
+        # The standard reason phrase ("404 Not Found"), as web servers send it.
+        super().send_error(code, None, explain)
+
+
+handler = functools.partial(Handler, directory=root)
 http.server.ThreadingHTTPServer(("127.0.0.1", port), handler).serve_forever()
