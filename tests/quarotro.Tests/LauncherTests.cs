@@ -18,11 +18,6 @@ namespace quarotro.Tests
             return m => m.Replace(from, to);
         }
 
-        static string ManifestUrl(Launcher l)
-        {
-            return "http://localhost:" + l.Port + "/demo/NxWxStartupParams.xml";
-        }
-
         // The message of a failure box's text, after its caption.
         static string Message(string boxText)
         {
@@ -44,7 +39,7 @@ namespace quarotro.Tests
                 l.Run("", exe);
 
                 Assert.Equal("/demo/NxWxStartupParams.xml 200", l.Requests()[0]);
-                Assert.Contains("\"appServUrl=http://localhost:" + l.Port + "/demo/\"", l.Events().First(e => e.Value.StartsWith("Launch params")).Value);
+                Assert.Contains("\"appServUrl=" + l.ServerUrl + "\"", l.Events().First(e => e.Value.StartsWith("Launch params")).Value);
             }
         }
 
@@ -58,14 +53,13 @@ namespace quarotro.Tests
         {
             using (var l = new Launcher())
             {
-                l.Start("\"execopy=" + exeName + "\"");
                 if (server == null)
                 {
-                    Assert.True(l.Process.WaitForExit(60000));
-                    l.Process.WaitForExit();
+                    l.Run("\"execopy=" + exeName + "\"");
                     Assert.Contains("Unable to determine remote server from exe name [quarotro.exe]", l.Output.ToString());
                     return;
                 }
+                l.Start("\"execopy=" + exeName + "\"");
                 string label = Launcher.Exec("xdotool", "getwindowname " + l.Window("^Launcher Ver: .*config")).Trim();
                 Assert.Equal("Launcher Ver: 1.0.0.0 [config " + server + "NxWxStartupParams.xml]", label);
             }
@@ -85,7 +79,7 @@ namespace quarotro.Tests
                 l.Window("^Demo Vendor$");
                 Assert.NotNull(l.FindWindow("^Demo Client$"));
                 Assert.Contains("/demo/icon.ico 200", l.Requests());
-                string label = "Launcher Ver: 1.0.0.0 [config " + ManifestUrl(l) + "] " + Build;
+                string label = "Launcher Ver: 1.0.0.0 [config " + l.ServerUrl + "NxWxStartupParams.xml] " + Build;
                 Assert.Equal(label, Launcher.Exec("xdotool", "getwindowname " + l.FindWindow("^Launcher Ver")).Trim());
                 Assert.Equal(details == "true", l.FindWindow("^Launcher Ver", true) != null);
                 // The window grows to show the message list below the Cancel button.
@@ -101,7 +95,7 @@ namespace quarotro.Tests
             {
                 l.Start();
 
-                Assert.Contains("http://localhost:" + l.Port + "/demo/", l.BoxText("Launcher Update Required"));
+                Assert.Contains(l.ServerUrl, l.BoxText("Launcher Update Required"));
                 Launcher.Exec("xdotool", "key --window " + l.Window("Launcher Update Required") + " Return");
                 // Mono can't shell-open the home page and reports that as a start-up failure.
                 Launcher.WaitFor(() => l.Process.HasExited || l.FindWindow("Startup Failed") != null, "the end of the update check");
@@ -203,7 +197,7 @@ namespace quarotro.Tests
 
                 l.Run();
 
-                Assert.Contains(l.Events(), e => e.Key == EventLogEntryType.Warning && e.Value.StartsWith("Failed to download http://localhost:" + l.Port + "/demo/jre.txt"));
+                Assert.Contains(l.Events(), e => e.Key == EventLogEntryType.Warning && e.Value.StartsWith("Failed to download " + l.ServerUrl + "jre.txt"));
                 Assert.Equal(2, l.Count("Launch params"));
             }
         }
@@ -233,7 +227,7 @@ namespace quarotro.Tests
                 var events = l.Events();
                 Assert.Contains(new[] { "Launch params",
                     "JRE=" + Path.Combine(l.Apps, "jre", "1.8.0_demo", "bin", "java.exe"),
-                    "ARGS=-Djava.net.useSystemProxies=true -classpath " + l.App + "/lib/* demo.Main -Xmx512m -Xms64m \"mode=demo\" \"user name=guest\" \"appServUrl=http://localhost:" + l.Port + "/demo/\"",
+                    "ARGS=-Djava.net.useSystemProxies=true -classpath " + l.App + "/lib/* demo.Main -Xmx512m -Xms64m \"mode=demo\" \"user name=guest\" \"appServUrl=" + l.ServerUrl + "\"",
                     "CWD=" + l.App }.Aggregate((a, b) => a + "\n" + b), events.Select(e => e.Value));
                 Assert.Contains(events, e => e.Key == EventLogEntryType.Information && e.Value == "arg: user name=guest");
                 Assert.Contains(events, e => e.Key == EventLogEntryType.Warning && e.Value == "WARN stand-in java.exe reported its arguments");
@@ -325,7 +319,7 @@ namespace quarotro.Tests
                 l.Start();
 
                 string message = Message(l.BoxText("Startup Failed"));
-                Assert.StartsWith("http://localhost:" + l.Port + "/demo/lib/missing.jar", message);
+                Assert.StartsWith(l.ServerUrl + "lib/missing.jar", message);
                 Assert.Contains("(404) Not Found", message);
                 Launcher.Exec("xdotool", "key --window " + l.Window("Startup Failed") + " Return");
                 Assert.True(l.Process.WaitForExit(60000));
