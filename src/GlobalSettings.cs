@@ -152,6 +152,7 @@ public static class GlobalSettings
 		rShortcut.IconLocation = iconLocation;
 		rShortcut.Description = description;                //The description of the shortcut
 		rShortcut.TargetPath = targetPath;                  //The real file that is being short cut
+		rShortcut.WorkingDirectory = workingDirectory;      //The folder the target starts in
 		rShortcut.Save();                                   //Save the shortcut
 	}
 

@@ -1,6 +1,7 @@
 // Stand-in for Windows Script Host's shortcut object (COM IWshRuntimeLibrary), which does not
 // exist off Windows. Save writes a plain text file at the shortcut's path holding its target,
-// description and icon, so that the file can be found and copied like a real .lnk.
+// working directory, description and icon, so that the file can be found and copied like a real
+// .lnk.
 using System.IO;
 
 namespace IWshRuntimeLibrary
@@ -10,6 +11,7 @@ namespace IWshRuntimeLibrary
         string IconLocation { get; set; }
         string Description { get; set; }
         string TargetPath { get; set; }
+        string WorkingDirectory { get; set; }
         void Save();
     }
 
@@ -32,11 +34,13 @@ namespace IWshRuntimeLibrary
             public string IconLocation { get; set; }
             public string Description { get; set; }
             public string TargetPath { get; set; }
+            public string WorkingDirectory { get; set; }
 
             public void Save()
             {
                 File.WriteAllLines(fullName, new[] {
                     "TargetPath=" + TargetPath,
+                    "WorkingDirectory=" + WorkingDirectory,
                     "Description=" + Description,
                     "IconLocation=" + IconLocation });
             }
