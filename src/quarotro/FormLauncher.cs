@@ -543,6 +543,7 @@ namespace quarotro
                     catch (Exception ex)
                     {
                         this.TerminateApp(ex, true);
+                        return;
                     }
                     Directory.CreateDirectory(this.LocalAppPath());
 

@@ -227,8 +227,10 @@ namespace quarotro.Tests
                 var events = l.Events();
                 Assert.Contains(new[] { "Launch params",
                     "JRE=" + Path.Combine(l.Apps, "jre", "1.8.0_demo", "bin", "java.exe"),
-                    "ARGS=-Djava.net.useSystemProxies=true -classpath " + l.App + "/lib/* demo.Main -Xmx512m -Xms64m \"mode=demo\" \"user name=guest\" \"appServUrl=" + l.ServerUrl + "\"",
+                    "ARGS=-Djava.net.useSystemProxies=true -classpath \"" + l.App + "/lib/*\" demo.Main -Xmx512m -Xms64m \"mode=demo\" \"user name=guest\" \"appServUrl=" + l.ServerUrl + "\"",
                     "CWD=" + l.App }.Aggregate((a, b) => a + "\n" + b), events.Select(e => e.Value));
+                // The home folder holds a space: the classpath still reaches the client as one argument.
+                Assert.Contains(events, e => e.Key == EventLogEntryType.Information && e.Value == "arg: " + l.App + "/lib/*");
                 Assert.Contains(events, e => e.Key == EventLogEntryType.Information && e.Value == "arg: user name=guest");
                 Assert.Contains(events, e => e.Key == EventLogEntryType.Warning && e.Value == "WARN stand-in java.exe reported its arguments");
                 Assert.Contains(events, e => e.Key == EventLogEntryType.Error && e.Value == "stand-in java.exe exits");
