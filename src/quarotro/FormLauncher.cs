@@ -685,7 +685,7 @@ namespace quarotro
             //set to true so the app can reach the proxy servers from behind client firewalls
             String retVal = "-Djava.net.useSystemProxies=true";
 
-            retVal += " -classpath " + Path.Combine(this.LocalAppPath(), "lib", "*");
+            retVal += " -classpath \"" + Path.Combine(this.LocalAppPath(), "lib", "*") + "\"";
             retVal += " " + mainClass;
             retVal += " -Xmx" + this.GetTagAttribute("j2se", "max-heap-size");
             retVal += " -Xms" + this.GetTagAttribute("j2se", "initial-heap-size");
