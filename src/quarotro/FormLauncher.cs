@@ -191,34 +191,38 @@ namespace quarotro
                 
                 LogMsg("Saving zip to " + tempJreZipPath);
                 File.WriteAllBytes(tempJreZipPath, e.Result);
-                var archive = ZipFile.OpenRead(tempJreZipPath);
-                this.progressBar1.Maximum = archive.Entries.Count;
-                this.progressBar1.Value = 0;
-
-                String jreRootFull = Path.GetFullPath(this.LocalJrePath()).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
-
-                for (int i = 0; i < archive.Entries.Count; i++)
+                using (var archive = ZipFile.OpenRead(tempJreZipPath))
                 {
-                    if (i % 10 == 1) { 
-                        progressBar1.Value = i;
-                        Application.DoEvents();
-                        LogMsg("Extract " + archive.Entries[i].FullName);
-                    }
+                    this.progressBar1.Maximum = archive.Entries.Count;
+                    this.progressBar1.Value = 0;
 
-                    var entry = archive.Entries[i];
-                    List<String> pathParts = entry.FullName.Split('/').ToList();
-                    pathParts[0] = this.LocalJrePath();
-                    String newFilename = Path.GetFullPath(Path.Combine(pathParts.ToArray()));
-                    if (!newFilename.Equals(jreRootFull, StringComparison.OrdinalIgnoreCase) &&
-                        !newFilename.StartsWith(jreRootFull + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
-                        throw new Exception("Archive entry " + entry.FullName + " resolves outside of " + jreRootFull);
-                    if (entry.Name.Equals(String.Empty))
-                        Directory.CreateDirectory(newFilename);
-                    else
-                        entry.ExtractToFile(newFilename);
+                    String jreRootFull = Path.GetFullPath(this.LocalJrePath()).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+
+                    for (int i = 0; i < archive.Entries.Count; i++)
+                    {
+                        if (i % 10 == 1) { 
+                            progressBar1.Value = i;
+                            Application.DoEvents();
+                            LogMsg("Extract " + archive.Entries[i].FullName);
+                        }
+
+                        var entry = archive.Entries[i];
+                        List<String> pathParts = entry.FullName.Split('/').ToList();
+                        pathParts[0] = this.LocalJrePath();
+                        String newFilename = Path.GetFullPath(Path.Combine(pathParts.ToArray()));
+                        if (!newFilename.Equals(jreRootFull, StringComparison.OrdinalIgnoreCase) &&
+                            !newFilename.StartsWith(jreRootFull + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
+                            throw new Exception("Archive entry " + entry.FullName + " resolves outside of " + jreRootFull);
+                        if (entry.Name.Equals(String.Empty))
+                            Directory.CreateDirectory(newFilename);
+                        else
+                        {
+                            Directory.CreateDirectory(Path.GetDirectoryName(newFilename));
+                            entry.ExtractToFile(newFilename);
+                        }
+                    }
                 }
 
-                archive.Dispose();
                 File.Delete(tempJreZipPath);
 
                 this.LaunchNxwx(true);
