@@ -304,6 +304,8 @@ namespace quarotro.Tests
             {
                 l.Manifest = l.Manifest.Replace(SupportJar, "<jar href=\"" + l.HangingUrl() + "\"/>");
                 l.Start();
+                // Cancel during the install: under Mono, Application.Exit while the form still loads doesn't end the run.
+                Launcher.WaitFor(() => l.Requests().Contains("/demo/icon.ico 200"), "the install");
 
                 Launcher.Exec("xdotool", "mousemove --window " + l.Window("^Cancel$", true) + " 10 10 click 1");
 
