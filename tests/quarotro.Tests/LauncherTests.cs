@@ -304,8 +304,9 @@ namespace quarotro.Tests
             {
                 l.Manifest = l.Manifest.Replace(SupportJar, "<jar href=\"" + l.HangingUrl() + "\"/>");
                 l.Start();
-                // Cancel during the install: under Mono, Application.Exit while the form still loads doesn't end the run.
-                Launcher.WaitFor(() => l.Requests().Contains("/demo/icon.ico 200"), "the install");
+                // Cancel while the jar download waits: under Mono, a click handled inside one of the launcher's
+                // own Application.DoEvents calls, as while it loads or installs, ends no run.
+                Launcher.WaitFor(l.WaitsOnHangingUrl, "the jar download");
 
                 Launcher.Exec("xdotool", "mousemove --window " + l.Window("^Cancel$", true) + " 10 10 click 1");
 
