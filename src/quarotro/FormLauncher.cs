@@ -428,7 +428,7 @@ namespace quarotro
             if (j2seSet.Equals(true))
                 return;
 
-            string jreTextFileCotent = string.Empty;
+            string jreTextFileContent = string.Empty;
 
             String jreTextFilePath = Path.Combine(LocalAppPath(), "jreinfo.txt");
 
@@ -436,10 +436,10 @@ namespace quarotro
             String jreTextFileUrl = this.GetRemoteURL(this.GetTagAttribute("j2se", "href"));
             try
             {
-                jreTextFileCotent = webClient.DownloadString(jreTextFileUrl);
-                if (!String.IsNullOrWhiteSpace(jreTextFileCotent))
+                jreTextFileContent = webClient.DownloadString(jreTextFileUrl);
+                if (!String.IsNullOrWhiteSpace(jreTextFileContent))
                 {
-                    File.WriteAllText(jreTextFilePath, jreTextFileCotent);
+                    File.WriteAllText(jreTextFilePath, jreTextFileContent);
                 }
             }
             catch(Exception e)
@@ -452,15 +452,15 @@ namespace quarotro
             if (File.Exists(jreTextFilePath))
             {
                 this.LogMsg("Attempting to use existing file " + jreTextFilePath);
-                jreTextFileCotent = File.ReadAllText(jreTextFilePath);
+                jreTextFileContent = File.ReadAllText(jreTextFilePath);
             }
             
-            if (String.IsNullOrWhiteSpace(jreTextFileCotent))
+            if (String.IsNullOrWhiteSpace(jreTextFileContent))
             {
                 throw new Exception("Failed to download file " + jreTextFileUrl + " and " + jreTextFilePath + " is missing or invalid");
             }
             
-            String[] lines = jreTextFileCotent.Split(new string[] { "\n", "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+            String[] lines = jreTextFileContent.Split(new string[] { "\n", "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
             foreach(String line in lines)
             {
                 String[] kv = line.Split('=');
@@ -800,9 +800,9 @@ namespace quarotro
         private void RetestShortcut()
         {
             string runningEXEFilePath = GlobalSettings.GetLauncherFilePath();
-            string targetLauncherE = LocalLauncherDir();
+            string targetLauncherDir = LocalLauncherDir();
 
-            if (!runningEXEFilePath.StartsWith(targetLauncherE))
+            if (!runningEXEFilePath.StartsWith(targetLauncherDir))
             {
                 String desktopPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
                 if (GlobalSettings.IsDirectoryWritable(desktopPath))
