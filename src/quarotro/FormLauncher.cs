@@ -57,15 +57,15 @@ namespace quarotro
             this.progressBar1.Value = this.progressBar1.Value + i;
         }
 
-        private void DownloadDataCompletedEventHandler(object sender, DownloadDataCompletedEventArgs e)
+        private void DownloadJarCompletedEventHandler(object sender, DownloadDataCompletedEventArgs e)
         {
             try
             {
                 IncrementProgress(1);
 
                 this.UpdateProgressPercentage("done");
-                webClient.DownloadDataCompleted -= new DownloadDataCompletedEventHandler(DownloadDataCompletedEventHandler);
-                webClient.DownloadProgressChanged -= new DownloadProgressChangedEventHandler(DownloadProgressEventHandler);
+                webClient.DownloadDataCompleted -= new DownloadDataCompletedEventHandler(DownloadJarCompletedEventHandler);
+                webClient.DownloadProgressChanged -= new DownloadProgressChangedEventHandler(DownloadJarProgressEventHandler);
 
                 HandleException(e.Error);
 
@@ -137,7 +137,7 @@ namespace quarotro
             listMsgs.Items[listMsgs.Items.Count - 1] = lastLogMsg;
         }
 
-        private void DownloadProgressEventHandler(object sender, DownloadProgressChangedEventArgs e)
+        private void DownloadJarProgressEventHandler(object sender, DownloadProgressChangedEventArgs e)
         {
             if ((e.ProgressPercentage % 20 ).Equals(0)) 
                 this.UpdateProgressPercentage(e.ProgressPercentage.ToString() + "%");
@@ -147,8 +147,8 @@ namespace quarotro
         {
             try
             {
-                webClient.DownloadDataCompleted += DownloadDataCompletedEventHandler;
-                webClient.DownloadProgressChanged += DownloadProgressEventHandler;
+                webClient.DownloadDataCompleted += DownloadJarCompletedEventHandler;
+                webClient.DownloadProgressChanged += DownloadJarProgressEventHandler;
 
                 String href = document.GetElementsByTagName("jar").Item(this.filesDownloaded).Attributes["href"].Value;
                 LogMsg("Downloading " + href);
