@@ -69,17 +69,17 @@ namespace quarotro
 
                 HandleException(e.Error);
 
-                String[] filename = this.document.GetElementsByTagName("jar").Item(this.filesDownloaded).Attributes["href"].Value.Split('/');
+                String[] hrefParts = this.document.GetElementsByTagName("jar").Item(this.filesDownloaded).Attributes["href"].Value.Split('/');
                 List<String> filePathItems = new List<string>() { this.LocalAppPath() };
                 String tempDirPath = this.LocalAppPath();
-                for (int i = 0; i < filename.Length; i++)
+                for (int i = 0; i < hrefParts.Length; i++)
                 {
-                    if (i != filename.Length - 1) {
-                        tempDirPath = Path.Combine(tempDirPath, filename[i]);
+                    if (i != hrefParts.Length - 1) {
+                        tempDirPath = Path.Combine(tempDirPath, hrefParts[i]);
                         if (!Directory.Exists(tempDirPath))
                             Directory.CreateDirectory(tempDirPath);
                     }
-                    filePathItems.Add(filename[i]);
+                    filePathItems.Add(hrefParts[i]);
                 }
 
                 File.WriteAllBytes( Path.Combine(filePathItems.ToArray()) , e.Result);
