@@ -254,9 +254,9 @@ namespace quarotro
             // LEAVE THIS AS METHOD IN CASE LocalJrePath is a method
             Uri uri = new Uri( GlobalSettings.GetRemoteBasePath());
             String tenantname = uri.Host.Split('.')[0];
-            String tokens = uri.AbsolutePath.Split('/')[1];
+            String launcherSubURL = uri.AbsolutePath.Split('/')[1];
 
-            return Path.Combine(this.localRoot, tenantname + "_" + tokens);
+            return Path.Combine(this.localRoot, tenantname + "_" + launcherSubURL);
         }
 
         private void CreateShortcut(String exePath, Boolean copyToDesktop)
