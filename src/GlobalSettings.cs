@@ -16,8 +16,7 @@ public static class GlobalSettings
 
 	public static string GetCurrentExeVersion()
 	{
-		string exeVersion = FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location).FileVersion;
-		return exeVersion;
+		return FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location).FileVersion;
 	}
 
 	public static string GetLauncherFilePath()

@@ -108,7 +108,7 @@ namespace quarotro
                 string pth = Path.GetFullPath( Path.Combine(LocalAppPath(), file.Attributes["destination"].Value));
                 string href = file.Attributes["href"].Value;
 
-                string url = GetRemoteURL(file.Attributes["href"].Value);
+                string url = GetRemoteURL(href);
                 LogMsg("downloading file " + pth);
 
                 try
@@ -379,7 +379,7 @@ namespace quarotro
             if (nodes == null || nodes.Count == 0)
                 throw new Exception("Unable to locate xml tag <" + name + "> in the jnlp file");
 
-            return (XmlNode)docToUse.GetElementsByTagName(name).Item(0);
+            return docToUse.GetElementsByTagName(name).Item(0);
         }
         
         private String GetTagAttribute(String tagName, String attributeName)
@@ -580,23 +580,18 @@ namespace quarotro
                 filename = filename.Split('(')[0].Trim() + ".exe";
             }
 
-            String copyToFilePath = Path.Combine(this.LocalLauncherDir(), filename);
+            string sourceFilePath = Assembly.GetExecutingAssembly().Location;
+            string destFilePath = Path.Combine(this.LocalLauncherDir(), filename);
 
-            string launcherEXEFilePath = Assembly.GetExecutingAssembly().Location;
-            string sourceFilePath = launcherEXEFilePath;
-            string destFilePath   = copyToFilePath;
-
+            try
             {
-                try
-                {
-                    LogMsg("Copy " + sourceFilePath);
-                    LogMsg("to " + destFilePath);
-                    File.Copy(sourceFilePath, destFilePath, true);
-                }
-                catch (Exception csex)
-                {
-                    LogMsg(csex.Message);
-                }
+                LogMsg("Copy " + sourceFilePath);
+                LogMsg("to " + destFilePath);
+                File.Copy(sourceFilePath, destFilePath, true);
+            }
+            catch (Exception csex)
+            {
+                LogMsg(csex.Message);
             }
 
             try
